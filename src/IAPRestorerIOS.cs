@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Com.ZenveTro.MMMFinger;
 
 /// <summary>
 /// Add this to the object with the restore purchases button. Make sure it's only enabled and available on iOS device.
