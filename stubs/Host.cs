@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -110,7 +109,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                // As in Unity, a script's exception is logged and the frame goes on.
+                Console.Error.WriteLine(e.InnerException);
             }
         }
 
@@ -182,7 +182,16 @@ namespace UnityEngine
 
         internal void Resume()
         {
-            if (!routine.MoveNext())
+            bool more = false;
+            try
+            {
+                more = routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+            }
+            if (!more)
             {
                 done = true;
                 return;

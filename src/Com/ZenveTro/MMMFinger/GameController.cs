@@ -28,7 +28,7 @@ namespace Com.ZenveTro.MMMFinger
         public bool powerUp;
         public float scrollSpeed = 5f;
         public float spawnInterval = 1.5f;
-        public float miniEventInterval = 100f;
+        public float miniEventInterval = 30f;
 
         [HideInInspector]
         public GAMESTATE GameState = GAMESTATE.MENU;
