@@ -20,6 +20,7 @@ public static class Program
             PlayerPrefs.Load(args[0]);
         }
         Scene.Build();
+        Host.Frame(FrameTime);
         Console.WriteLine("Commands: press NAME, touch X Y, drag X Y, lift, escape, wait SECONDS, look, pause, quit");
 
         string line;

@@ -181,8 +181,9 @@ public static class Scene
         ui.shop_NoIntElement.SetActive(false);
         ui.proc_PopUpElement = Ui("ProcessingPopUp", ui.shopRoot.transform);
         ui.proc_PopUpElement.SetActive(false);
-        ui.visitFBBtn = Button("VisitFB", ui.shopRoot.transform, default, null);
-        ui.claimSBBtn = Button("ClaimSB", ui.shopRoot.transform, default, null);
+        ui.fbPageURL = "https://www.facebook.com/";
+        ui.visitFBBtn = Button("VisitFB", ui.shopRoot.transform, default, ui.VisitFBPage);
+        ui.claimSBBtn = Button("ClaimSB", ui.shopRoot.transform, default, ui.ClaimDraberaSB);
         return ui;
     }
 

@@ -149,7 +149,7 @@ public class PushNotification : MonoBehaviour
         {
             for (int i = 0; i < notificationObj.Length; i++)
             {
-                LocalNotification.ClearNotification(i+1);
+                LocalNotification.ClearNotification(i);
             }
             
         }

@@ -63,6 +63,8 @@ namespace Com.ZenveTro.MMMFinger
 
         public Button claimSBBtn;
 
+        public string fbPageURL;
+
         void Awake()
         {
             if (Instance == null)
@@ -203,6 +205,27 @@ namespace Com.ZenveTro.MMMFinger
         {
             shop_NoIntElement.SetActive(false);
         }
+        /// <summary>
+        /// Visiting the page lets the Drabera board be claimed.
+        /// </summary>
+        public void VisitFBPage()
+        {
+            Application.OpenURL(fbPageURL);
+            claimSBBtn.interactable = true;
+        }
+
+        public void ClaimDraberaSB()
+        {
+            ShopItem draberaSB = SurfboardManager.Instance.theDraberaSB_SI;
+            if (!draberaSB.IsPurchased())
+            {
+                draberaSB.owned = true;
+                PlayerPrefs.SetInt(draberaSB.itemName.ToString(), 1);
+            }
+            draberaSB.PurchaseChecks();
+            claimSBBtn.interactable = false;
+        }
+
         public void setCoinCountText()
         {
             // Coins are saved on each text update so the count survives restarts.
