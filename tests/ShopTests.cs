@@ -1,0 +1,111 @@
+using System;
+using Com.ZenveTro.MMMFinger;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShopTests : GameTest
+{
+    static Button Buy(string board) => Scene.FindButton("Buy_" + board);
+    static Button Equip(string board) => Scene.FindButton("Equip_" + board);
+    static ShopItem Item(string board) => Equip(board).transform.parent.GetComponent<ShopItem>();
+
+    [Fact]
+    public void CoinsBuyWhatTheyCoverAndTheRestStaysOffInRed()
+    {
+        PlayerPrefs.SetInt(Constants.COIN_AMOUNT, 120);
+        Launch();
+        Press("Shop");
+        Assert.Equal(" 120", UI.shopCoinText.text);
+        Text yellowPrice = Item(SurfBoards.SB_YLLWDOTS).transform.GetChild(4).GetComponent<Text>();
+        Assert.Equal("x150", yellowPrice.text);
+        Assert.Equal(Color.red, yellowPrice.color);
+        Assert.False(Buy(SurfBoards.SB_YLLWDOTS).interactable);
+        Assert.False(Equip(SurfBoards.SB_BLCKSTRP).interactable);
+
+        Press("Buy_" + SurfBoards.SB_BLCKSTRP);
+        Assert.Equal(20, Coins);
+        Assert.Equal(1, PlayerPrefs.GetInt(SurfBoards.SB_BLCKSTRP));
+        Assert.True(Game.soundBuy.isPlaying);
+        Assert.False(Buy(SurfBoards.SB_BLCKSTRP).interactable);
+        Assert.True(Equip(SurfBoards.SB_BLCKSTRP).interactable);
+    }
+
+    [Fact]
+    public void APremiumBoardNeedsTheInternetAndAPaidStore()
+    {
+        Environment.SetEnvironmentVariable("INTERNET_CHECK_URL", Serve("200 OK"));
+        Launch();
+        Assert.Equal("$0.99", Item(SurfBoards.SB_GOLD).transform.GetChild(4).GetComponent<Text>().text);
+
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Press("Buy_" + SurfBoards.SB_GOLD);
+        RunUntil(() => UI.shop_NoIntElement.activeSelf);
+        Assert.True(UI.shop_NoIntElement.activeSelf);
+        Assert.False(Item(SurfBoards.SB_GOLD).IsPurchased());
+
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        Press("Buy_" + SurfBoards.SB_GOLD);
+        RunUntil(() => InternetDetector.Instance.debugText.text == "Connected!");
+        Run(0.1f);
+        Assert.False(Item(SurfBoards.SB_GOLD).IsPurchased());
+        Assert.Equal(0, PlayerPrefs.GetInt(SurfBoards.SB_GOLD));
+
+        Services.Store.SetPaidForTest(true);
+        Press("Buy_" + SurfBoards.SB_GOLD);
+        RunUntil(() => Item(SurfBoards.SB_GOLD).IsPurchased());
+        Assert.Equal(1, PlayerPrefs.GetInt(SurfBoards.SB_GOLD));
+        Assert.True(Equip(SurfBoards.SB_GOLD).interactable);
+    }
+
+    [Fact]
+    public void EquippingSelectsTheBoardAndHandsItsPerksToThePlayer()
+    {
+        PlayerPrefs.SetInt(SurfBoards.SB_SHARK, 1);
+        Launch();
+        Assert.Equal(2, PlayerPrefs.GetInt("defaultSB"));
+        Assert.Equal("defaultSB", Player.controlledSB.name);
+        Assert.Equal(1, Player.maxShield);
+
+        Press("Equip_" + SurfBoards.SB_SHARK);
+        Assert.Equal(2, PlayerPrefs.GetInt(SurfBoards.SB_SHARK));
+        Assert.Equal(1, PlayerPrefs.GetInt("defaultSB"));
+        GameObject shark = Item(SurfBoards.SB_SHARK).itemInstance;
+        Assert.Same(shark, Player.controlledSB);
+        Assert.True(shark.activeSelf);
+        Assert.Same(shark.GetComponent<SpriteRenderer>().sprite, SurfboardManager.Instance.mainMenuSB.sprite);
+        Assert.Equal(3, Player.maxShield);
+        Assert.False(Equip(SurfBoards.SB_SHARK).interactable);
+        Assert.True(UI.choseInd.activeSelf);
+        Run(2.1f);
+        Assert.False(UI.choseInd.activeSelf);
+
+        // The selected board comes back at the next launch.
+        Host.Clear();
+        PlayerPrefs.SetInt(SurfBoards.SB_SHARK, 2);
+        Launch();
+        Assert.Equal(SurfBoards.SB_SHARK, Player.controlledSB.name);
+        Assert.False(Item("defaultSB").itemInstance.activeSelf);
+        Assert.Same(Player.controlledSB.GetComponent<SpriteRenderer>().sprite, SurfboardManager.Instance.mainMenuSB.sprite);
+    }
+
+    [Fact]
+    public void PopUpsCloseAndTheDraberaBoardIsClaimedAfterVisitingThePage()
+    {
+        Launch();
+        Press("PopUpOK");
+        Assert.False(UI.popUpElement.activeSelf);
+        UI.shop_NoIntElement.SetActive(true);
+        Press("ShopPopUpOK");
+        Assert.False(UI.shop_NoIntElement.activeSelf);
+
+        Assert.False(UI.claimSBBtn.interactable);
+        Press("VisitFB");
+        Assert.Equal(UI.fbPageURL, Application.openedURL);
+        Assert.True(UI.claimSBBtn.interactable);
+        Press("ClaimSB");
+        Assert.Equal(1, PlayerPrefs.GetInt("draberaSB"));
+        Assert.True(Equip("draberaSB").interactable);
+        Assert.False(UI.claimSBBtn.interactable);
+    }
+}
