@@ -26,12 +26,8 @@ namespace UnityEngine
         /// <summary>t is clamped to [0, 1].</summary>
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-        {
-            Vector2 gap = target - current;
-            float distance = gap.magnitude;
-            return distance <= maxDistanceDelta || distance == 0f ? target : current + gap * (maxDistanceDelta / distance);
-        }
+        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta) =>
+            Vector3.MoveTowards(current, target, maxDistanceDelta);
 
         public override string ToString() => $"({x:0.00}, {y:0.00})";
     }
