@@ -1,17 +1,21 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Com.ZenveTro.MMMFinger;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// The host's part: builds the scene, then reads one command a line from standard input and runs
-/// the frames, 60 a second. An optional argument names a PlayerPrefs file.
+/// the frames, 60 a second in real time, so that answers over the network come in time. An
+/// optional argument names a PlayerPrefs file.
 /// </summary>
 public static class Program
 {
     const float FrameTime = 1f / 60f;
+    static readonly Stopwatch clock = Stopwatch.StartNew();
 
     public static void Main(string[] args)
     {
@@ -54,13 +58,13 @@ public static class Program
                     break;
                 case "escape":
                     Input.heldKeys.Add(KeyCode.Escape);
-                    Host.Frame(FrameTime);
+                    Frame();
                     Input.heldKeys.Remove(KeyCode.Escape);
                     break;
                 case "wait":
                     for (int frame = (int)Math.Round(Number(words[1]) * 60f); frame > 0 && !Application.quitRequested; frame--)
                     {
-                        Host.Frame(FrameTime);
+                        Frame();
                     }
                     Status();
                     break;
@@ -80,6 +84,14 @@ public static class Program
             }
         }
         Host.Send("OnApplicationQuit");
+    }
+
+    /// <summary>One frame, then the rest of its 1/60 second.</summary>
+    static void Frame()
+    {
+        Host.Frame(FrameTime);
+        Thread.Sleep(Math.Max(0, (int)(FrameTime * 1000f - clock.ElapsedMilliseconds)));
+        clock.Restart();
     }
 
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);

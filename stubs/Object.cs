@@ -78,10 +78,6 @@ namespace UnityEngine
                     var newArray = (Array)array.Clone();
                     for (int i = 0; i < newArray.Length; i++) newArray.SetValue(Copied(newArray.GetValue(i), copies), i);
                     return newArray;
-                case IList list when value.GetType().IsGenericType:
-                    var newList = (IList)Activator.CreateInstance(value.GetType());
-                    foreach (object item in list) newList.Add(Copied(item, copies));
-                    return newList;
                 default:
                     return value;
             }
@@ -189,8 +185,8 @@ namespace UnityEngine
         internal bool awoken;
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
+        public string tag => gameObject.tag;
+        public override string name => gameObject.name;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
@@ -227,6 +223,8 @@ namespace UnityEngine
             return coroutine;
         }
 
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
+
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)Host.Method(GetType(), methodName).Invoke(this, null));
 
@@ -247,7 +245,6 @@ namespace UnityEngine
         public Quaternion rotation = Quaternion.identity;
 
         public Transform parent => parentTransform;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         /// <summary>The parent's position plus localPosition.</summary>

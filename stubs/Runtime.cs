@@ -83,15 +83,15 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer, LinuxPlayer }
+    public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     /// <summary>The host sets the platform and reachability; Quit and OpenURL are printed and kept.</summary>
     public static class Application
     {
         public static RuntimePlatform platform;
-        public static NetworkReachability internetReachability;
+        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool quitRequested;
         public static string openedURL;
 

@@ -47,13 +47,14 @@ namespace UnityEngine.EventSystems
     {
         public static EventSystem current => Object.FindObjectsOfType<EventSystem>().FirstOrDefault();
 
-        /// <summary>A hit for each active button whose screen rectangle holds the point.</summary>
+        /// <summary>A hit for each active button with an enabled Image whose screen rectangle holds the point.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
             foreach (UI.Button button in Object.FindObjectsOfType<UI.Button>())
             {
-                if (button.screenRect.Contains(eventData.position)) raycastResults.Add(new RaycastResult { gameObject = button.gameObject });
+                bool target = button.GetComponent<UI.Image>() is UI.Image image && image.enabled;
+                if (target && button.screenRect.Contains(eventData.position)) raycastResults.Add(new RaycastResult());
             }
         }
     }
@@ -64,10 +65,7 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-    }
+    public struct RaycastResult { }
 }
 
 namespace TMPro

@@ -24,10 +24,20 @@ public class EventTests : GameTest
         Assert.Equal(0f, fog.transform.position.y, 0);
 
         DestroyAll<IndvMineBehaviour>();
-        Run(1.6f);
+        Run(2 * Frame);
         Assert.True(fog.eventFin);
-        Assert.True(Obstacles() > obstacles);
-        Run(3f);
+        float end = Game.MovedDistance;
+
+        // Spawning resumes, and the ship comes a whole interval after the mines end.
+        bool spawned = false;
+        for (int i = 0; i < 1200 && !PirateShipBehaviour.Instance.gameObject.activeSelf; i++)
+        {
+            spawned |= Obstacles() > obstacles;
+            DestroyAll<EnemyAnimationController>();
+            Run(Frame);
+        }
+        Assert.True(spawned);
+        Assert.InRange(Game.MovedDistance - end, Game.miniEventInterval, Game.miniEventInterval + 0.2f);
         Assert.False(fog.theFog.activeSelf);
 
         MinesSpawning.Instance.MinesInit();

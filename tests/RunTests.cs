@@ -257,8 +257,9 @@ public class RunTests : GameTest
         Press("Play");
         Escape();
         Assert.Equal(GAMESTATE.MENU, Game.GameState);
+        Run(2.5f);
+        Assert.False(Player.tutorialAnim.gameObject.activeSelf);
 
-        Run(0.5f);
         StartRun(900f, 400f);
         Run(1.5f);
         Player.health = 1;

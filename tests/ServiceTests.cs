@@ -74,6 +74,10 @@ public class ServiceTests : GameTest
         Press("Play");
         Run(Frame);
         Assert.False(Scene.FindButton("Restore").GetComponent<Image>().enabled);
+        // The hidden button takes no tap.
+        Touch(100f, 100f);
+        Run(Frame);
+        Assert.Equal(GAMESTATE.PLAY, GameController.Instance.GameState);
     }
 
     [Fact]

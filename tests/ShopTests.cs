@@ -13,10 +13,10 @@ public class ShopTests : GameTest
     [Fact]
     public void CoinsBuyWhatTheyCoverAndTheRestStaysOffInRed()
     {
-        PlayerPrefs.SetInt(Constants.COIN_AMOUNT, 120);
+        PlayerPrefs.SetInt(Constants.COIN_AMOUNT, 100);
         Launch();
         Press("Shop");
-        Assert.Equal(" 120", UI.shopCoinText.text);
+        Assert.Equal(" 100", UI.shopCoinText.text);
         Text yellowPrice = Item(SurfBoards.SB_YLLWDOTS).transform.GetChild(4).GetComponent<Text>();
         Assert.Equal("x150", yellowPrice.text);
         Assert.Equal(Color.red, yellowPrice.color);
@@ -24,7 +24,7 @@ public class ShopTests : GameTest
         Assert.False(Equip(SurfBoards.SB_BLCKSTRP).interactable);
 
         Press("Buy_" + SurfBoards.SB_BLCKSTRP);
-        Assert.Equal(20, Coins);
+        Assert.Equal(0, Coins);
         Assert.Equal(1, PlayerPrefs.GetInt(SurfBoards.SB_BLCKSTRP));
         Assert.True(Game.soundBuy.isPlaying);
         Assert.False(Buy(SurfBoards.SB_BLCKSTRP).interactable);
@@ -76,9 +76,12 @@ public class ShopTests : GameTest
         Assert.Same(shark.GetComponent<SpriteRenderer>().sprite, SurfboardManager.Instance.mainMenuSB.sprite);
         Assert.Equal(3, Player.maxShield);
         Assert.False(Equip(SurfBoards.SB_SHARK).interactable);
+        Assert.True(Equip("defaultSB").interactable);
         Assert.True(UI.choseInd.activeSelf);
         Run(2.1f);
         Assert.False(UI.choseInd.activeSelf);
+        Press("Equip_defaultSB");
+        Assert.Equal("defaultSB", Player.controlledSB.name);
 
         // The selected board comes back at the next launch.
         Host.Clear();

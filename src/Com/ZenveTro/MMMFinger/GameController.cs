@@ -62,7 +62,8 @@ namespace Com.ZenveTro.MMMFinger
 
         /// <summary>
         /// Starts the next mini event, in turn mines, pirate ship and reward, each time the distance
-        /// passes the next event distance while none runs. Spawning waits for PostMiniEventRespawn.
+        /// passes the next event distance while none runs. Spawning waits for PostMiniEventRespawn,
+        /// which counts the next event distance from where the event ends.
         /// </summary>
         public void MiniEventCheck()
         {
@@ -71,7 +72,6 @@ namespace Com.ZenveTro.MMMFinger
                 return;
             }
             miniEventRunning = true;
-            nextEventDistance = MovedDistance + miniEventInterval;
 
             switch (nextEvent)
             {
@@ -124,6 +124,7 @@ namespace Com.ZenveTro.MMMFinger
         {
             miniEventRunning = false;
             spawnTimer = 0f;
+            nextEventDistance = MovedDistance + miniEventInterval;
         }
 
         /// <summary>
@@ -154,7 +155,10 @@ namespace Com.ZenveTro.MMMFinger
             }
             spawnedObstacles.Clear();
             PostMiniEventRespawn();
-            nextEventDistance = miniEventInterval;
+            if (UIManager.Instance.splashRoutine != null)
+            {
+                UIManager.Instance.StopCoroutine(UIManager.Instance.splashRoutine);
+            }
 
             PlayerControl player = PlayerControl.Instance;
             player.FingerOnScreen = false;

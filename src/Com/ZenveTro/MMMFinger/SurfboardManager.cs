@@ -84,6 +84,8 @@ namespace Com.ZenveTro.MMMFinger
                 defSB.SetActive(true);
                 prevSelected = defSB;
                 prevSItemScript = tmpSI;
+                tmpSI.owned = tmpSI.selected = true;
+                tmpSI.PurchaseChecks();
             }
 
             // PlayerControl.Instance is set in its Awake. The player steers whichever instance is

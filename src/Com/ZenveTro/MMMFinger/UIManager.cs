@@ -65,6 +65,9 @@ namespace Com.ZenveTro.MMMFinger
 
         public string fbPageURL;
 
+        [HideInInspector]
+        public Coroutine splashRoutine;
+
         void Awake()
         {
             if (Instance == null)
@@ -174,7 +177,7 @@ namespace Com.ZenveTro.MMMFinger
             // delay.
             GameController.Instance.GameState = GAMESTATE.WAIT;
 
-            StartCoroutine(DoSplashEffect());
+            splashRoutine = StartCoroutine(DoSplashEffect());
 
         }
 
