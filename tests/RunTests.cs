@@ -259,6 +259,11 @@ public class RunTests : GameTest
         Assert.Equal(GAMESTATE.MENU, Game.GameState);
         Run(2.5f);
         Assert.False(Player.tutorialAnim.gameObject.activeSelf);
+        Press("Play");
+        Run(2.5f);
+        Escape();
+        Assert.False(Player.splashEffectAnim.gameObject.activeSelf);
+        Assert.False(Player.tutorialAnim.gameObject.activeSelf);
 
         StartRun(900f, 400f);
         Run(1.5f);

@@ -166,6 +166,8 @@ namespace Com.ZenveTro.MMMFinger
             player.shieldCount = 0;
             player.shield = false;
             player.shieldEffect.SetActive(false);
+            player.splashEffectAnim.gameObject.SetActive(false);
+            player.tutorialAnim.gameObject.SetActive(false);
             foreach (GameObject bar in UIManager.Instance.HealthBar)
             {
                 bar.SetActive(true);
