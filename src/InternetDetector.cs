@@ -127,7 +127,7 @@ public class InternetDetector : MonoBehaviour
             // Unscaled time keeps checks going when the game's time scale is zero.
             currentBackgroundCheckInterval += Time.unscaledDeltaTime;
 
-            if(currentBackgroundCheckInterval >= backgroundCheckInterval)
+            if(currentBackgroundCheckInterval >= backgroundCheckInterval && checker == null)
             {
                 checker = StartCoroutine("CheckForInternet");
                 yield return checker;
@@ -189,8 +189,8 @@ public class InternetDetector : MonoBehaviour
                 }
 
                 // The timeout is measured in unscaled seconds from when the request began, 3 by
-                // default, and is counted alongside success or error on the same frame.
-                if(currentTimeoutCounter > timeoutCheckInterval)
+                // default; a success or error on the same frame wins over it.
+                else if(currentTimeoutCounter > timeoutCheckInterval)
                 {
                     currentStatus = INTERNET_STATUS.TIMEOUT;
                     if (_failedFunc != null) { _failedFunc(); }
@@ -221,6 +221,7 @@ public class InternetDetector : MonoBehaviour
         checker = null;
         currentBackgroundCheckInterval = 0.0f;
         currentTimeoutCounter = 0;
+        www?.Dispose();
         www = null;
 
         _succeedFunc = null;

@@ -12,7 +12,7 @@ class LocalNotification
     {
         // Each call builds a new Java class handle for the plugin activity; these calls only work
         // on Android.
-        AndroidJavaClass javaClass = new AndroidJavaClass(fullClassName);
+        using AndroidJavaClass javaClass = new AndroidJavaClass(fullClassName);
         if (javaClass != null)
         {
             // The boolean selects one-off delivery; the repeating variant passes true to the same
@@ -23,7 +23,7 @@ class LocalNotification
 
     public static void SendRepeatingNotification(int id, string title, string message, long delayInSecond)
     {
-        AndroidJavaClass javaClass = new AndroidJavaClass(fullClassName);
+        using AndroidJavaClass javaClass = new AndroidJavaClass(fullClassName);
         if (javaClass != null)
         {
             javaClass.CallStatic("setNotification", id, true, title, message, delayInSecond);
@@ -32,7 +32,7 @@ class LocalNotification
 
     public static void ClearNotification(int id)
     {
-        AndroidJavaClass javaClass = new AndroidJavaClass(fullClassName);
+        using AndroidJavaClass javaClass = new AndroidJavaClass(fullClassName);
         if (javaClass != null)
         {
             javaClass.CallStatic("clearNotification", id);

@@ -155,10 +155,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A real HTTP GET in the background; error is set for a failed request or status.</summary>
-    public class WWW
+    /// <summary>A real HTTP GET in the background; error is set for a failed request or status. Dispose aborts it.</summary>
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        readonly System.Threading.CancellationTokenSource abort = new System.Threading.CancellationTokenSource();
         volatile bool done;
         volatile string failure;
 
@@ -171,7 +172,7 @@ namespace UnityEngine
             {
                 try
                 {
-                    using HttpResponseMessage response = await client.GetAsync(url);
+                    using HttpResponseMessage response = await client.GetAsync(url, abort.Token);
                     if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
                 catch (Exception e)
@@ -181,6 +182,8 @@ namespace UnityEngine
                 done = true;
             });
         }
+
+        public void Dispose() => abort.Cancel();
     }
 
     /// <summary>Keeps triggers and bools; no playback. The current state's length is set on it.</summary>

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AndroidJavaClass
+    public class AndroidJavaClass : IDisposable
     {
         public static readonly List<string> calls = new List<string>();
         readonly string className;
@@ -19,6 +19,8 @@ namespace UnityEngine
             calls.Add(call);
             Debug.Log(className + "." + call);
         }
+
+        public void Dispose() { }
     }
 
     /// <summary>The leaderboard: keeps each score and answers true.</summary>

@@ -17,6 +17,20 @@ public class ServiceTests : GameTest
         RunUntil(() => results.Count == 2);
         Assert.Equal(new[] { "first", "second" }, results);
         Assert.Equal("Connected!", InternetDetector.Instance.debugText.text);
+
+        // A background check waits while a forced one runs, so the timeout is not counted twice.
+        Host.Clear();
+        System.Environment.SetEnvironmentVariable("INTERNET_CHECK_URL", Serve(null));
+        string result = null;
+        Launch(() =>
+        {
+            InternetDetector.Instance.useBackgroundCheck = true;
+            InternetDetector.Instance.ForcedCheckForInternet(() => result = "connected", () => result = "failed");
+        });
+        Run(2.5f);
+        Assert.Null(result);
+        Run(1f);
+        Assert.Equal("failed", result);
     }
 
     [Fact]

@@ -13,22 +13,30 @@ public class ShopTests : GameTest
     [Fact]
     public void CoinsBuyWhatTheyCoverAndTheRestStaysOffInRed()
     {
-        PlayerPrefs.SetInt(Constants.COIN_AMOUNT, 100);
+        PlayerPrefs.SetInt(Constants.COIN_AMOUNT, 250);
         Launch();
         Press("Shop");
-        Assert.Equal(" 100", UI.shopCoinText.text);
-        Text yellowPrice = Item(SurfBoards.SB_YLLWDOTS).transform.GetChild(4).GetComponent<Text>();
-        Assert.Equal("x150", yellowPrice.text);
-        Assert.Equal(Color.red, yellowPrice.color);
-        Assert.False(Buy(SurfBoards.SB_YLLWDOTS).interactable);
+        Assert.Equal(" 250", UI.shopCoinText.text);
+        Text leafPrice = Item(SurfBoards.SB_GRNLEAF).transform.GetChild(4).GetComponent<Text>();
+        Assert.Equal("x300", leafPrice.text);
+        Assert.Equal(Color.red, leafPrice.color);
+        Assert.False(Buy(SurfBoards.SB_GRNLEAF).interactable);
         Assert.False(Equip(SurfBoards.SB_BLCKSTRP).interactable);
 
         Press("Buy_" + SurfBoards.SB_BLCKSTRP);
-        Assert.Equal(0, Coins);
+        Assert.Equal(150, Coins);
         Assert.Equal(1, PlayerPrefs.GetInt(SurfBoards.SB_BLCKSTRP));
         Assert.True(Game.soundBuy.isPlaying);
         Assert.False(Buy(SurfBoards.SB_BLCKSTRP).interactable);
         Assert.True(Equip(SurfBoards.SB_BLCKSTRP).interactable);
+        Press("Buy_" + SurfBoards.SB_YLLWDOTS);
+        Assert.Equal(0, Coins);
+
+        // The coins covered this board before the last two buys, and no longer do.
+        Press("Buy_" + SurfBoards.SB_GRNSTRP);
+        Assert.Equal(0, Coins);
+        Assert.Equal(0, PlayerPrefs.GetInt(SurfBoards.SB_GRNSTRP));
+        Assert.False(Buy(SurfBoards.SB_GRNSTRP).interactable);
     }
 
     [Fact]

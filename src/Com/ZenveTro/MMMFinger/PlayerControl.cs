@@ -166,7 +166,7 @@ namespace Com.ZenveTro.MMMFinger
             //GAME PLAY STATE
             GameController.Instance.GameState = GAMESTATE.PLAY;
             //Move the surfboard directly to the clicking position at the start
-            controlledSB.transform.position = pointer.position;
+            controlledSB.transform.position = lastPosition = (Vector2)Camera.main.ScreenToWorldPoint(pointer.position);
         }
         #endregion
 

@@ -26,6 +26,7 @@ namespace Com.ZenveTro.MMMFinger
         private Button indvBuyBTN;
         [SerializeField]
         private Text itemPriceText;
+        private Color itemPriceColor;
 
         [SerializeField]
         private Text itemTitleText;
@@ -69,6 +70,7 @@ namespace Com.ZenveTro.MMMFinger
             // This relies on the prefab's child order: 2 title, 4 price, 5 buy button, 6 equip
             // button.
             itemPriceText = transform.GetChild(4).GetComponent<Text>();
+            itemPriceColor = itemPriceText.color;
 
             if (indvEqpBTN == null) indvEqpBTN = transform.GetChild(6).GetComponent<Button>();
             indvEqpBTN.onClick.AddListener(EquipItem);
@@ -248,6 +250,7 @@ namespace Com.ZenveTro.MMMFinger
                         if (purchasable == true)
                         {
                             indvBuyBTN.interactable = true;
+                            itemPriceText.color = itemPriceColor;
                         }
                         else
                         {
@@ -269,11 +272,12 @@ namespace Com.ZenveTro.MMMFinger
         public bool selected = false;
 
         /// <summary>
-        /// This uses purchasable from the last PurchaseChecks, not the current coin count. A bought
-        /// item is stored as 1, owned but not equipped.
+        /// PurchaseChecks runs first, so purchasable follows the current coin count. A bought item
+        /// is stored as 1, owned but not equipped.
         /// </summary>
         private void BuyNotPremium()
         {
+            PurchaseChecks();
             if (purchasable == true)
             {
                 GameController.Instance.soundBuy.Play();

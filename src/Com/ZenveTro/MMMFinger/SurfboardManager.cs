@@ -128,7 +128,7 @@ namespace Com.ZenveTro.MMMFinger
                     item.PurchaseChecks();
                     if (item.IsPurchased())
                     {
-                        PlayerPrefs.SetInt(targetSB.itemName.ToString(), 1);
+                        PlayerPrefs.SetInt(item.itemName.ToString(), 1);
                     }
                 }
                 targetSB.itemInstance.SetActive(true);
