@@ -43,6 +43,14 @@ public class EventTests : GameTest
         MinesSpawning.Instance.MinesInit();
         Run(Frame);
         Assert.Equal(12, MineRows());
+
+        // A reset starts the turn again from the mines.
+        Player.Die();
+        Escape();
+        StartRun();
+        Game.MovedDistance = 30f;
+        Run(Frame);
+        Assert.True(fog.theFog.activeSelf);
     }
 
     [Fact]

@@ -154,6 +154,7 @@ namespace Com.ZenveTro.MMMFinger
                 Destroy(obstacle);
             }
             spawnedObstacles.Clear();
+            nextEvent = 0;
             PostMiniEventRespawn();
             if (UIManager.Instance.splashRoutine != null)
             {
