@@ -35,7 +35,7 @@ namespace Com.ZenveTro.MMMFinger
         Vector3 endPos;
 
         int sailSpeed;
-        bool toInit, spComm;
+        bool toInit, stopsSetUp;
 
         void Awake()
         {
@@ -69,7 +69,7 @@ namespace Com.ZenveTro.MMMFinger
 
         void ResetBools()
         {
-            spComm = false;
+            stopsSetUp = false;
             shootPrep = false;
             toInit = false;
         }
@@ -80,12 +80,12 @@ namespace Com.ZenveTro.MMMFinger
             if (toInit)
             {
                 // Stops and cannons are picked once per run, on the first active frame.
-                if (!spComm)
+                if (!stopsSetUp)
                 {
                     SetUpShootingPnt();
                     SetUpCannons();
 
-                    spComm = true;
+                    stopsSetUp = true;
                 }
 
                 // Keeps visiting stops until the index reaches the stop count, then sails to
@@ -150,23 +150,22 @@ namespace Com.ZenveTro.MMMFinger
             // no two in a row are close.
             for (int i = 0; i < (2 + initCounter); i++)
             {
-                float temp;
+                float stopY;
                 while (true)
                 {
-                    temp = Random.Range(-4.5f, 1.6f);
+                    stopY = Random.Range(-4.5f, 1.6f);
                     if (i == 0)
                     {
                         break;
                     }
-                    else if (temp > shootingPos[shootingPos.Count - 1].y + 1f ||
-                             temp < shootingPos[shootingPos.Count - 1].y - 1f)
+                    else if (stopY > shootingPos[shootingPos.Count - 1].y + 1f ||
+                             stopY < shootingPos[shootingPos.Count - 1].y - 1f)
                     {
                         break;
                     }
                 }
 
-                Vector3 temp2 = new Vector3(this.transform.position.x, temp);
-                shootingPos.Add(temp2);
+                shootingPos.Add(new Vector3(this.transform.position.x, stopY));
             }
 
             targetPos = shootingPos[0];
@@ -181,13 +180,13 @@ namespace Com.ZenveTro.MMMFinger
             if (actvCannon == 1)
             {
                 // Integer Random.Range(0, 2) gives 0 or 1, so a lone cannon is never index 2.
-                randomedCannons[0] = cannonPoints[(Mathf.RoundToInt(Random.Range(0, 2)))];
+                randomedCannons[0] = cannonPoints[Random.Range(0, 2)];
             }
             else if (actvCannon == 2)
             {
                 // Leaving out 0 or 1 fills the pair from the other two of the first three cannon
                 // points, so cannonPoints needs three entries.
-                int rand = Mathf.RoundToInt(Random.Range(0, 2));
+                int rand = Random.Range(0, 2);
                 int index = 0;
 
                 for (int n = 0; n < 3; n++)
@@ -234,7 +233,7 @@ namespace Com.ZenveTro.MMMFinger
                 randomedCannons[0].transform.GetChild(0).gameObject.GetComponent<Animator>().SetTrigger("Fire");
                 GameController.Instance.soundCannonFire.Play();
 
-                GameObject theCBall = Instantiate(cannonBall, randomedCannons[0].transform.position, Quaternion.identity);
+                Instantiate(cannonBall, randomedCannons[0].transform.position, Quaternion.identity);
 
             }
             else
@@ -253,11 +252,11 @@ namespace Com.ZenveTro.MMMFinger
 
                 randomedCannons[0].transform.GetChild(0).gameObject.GetComponent<Animator>().SetTrigger("Fire");
                 GameController.Instance.soundCannonFire.Play();
-                GameObject theCBall = Instantiate(cannonBall, randomedCannons[0].transform.position, Quaternion.identity);
+                Instantiate(cannonBall, randomedCannons[0].transform.position, Quaternion.identity);
 
                 randomedCannons[1].transform.GetChild(0).gameObject.GetComponent<Animator>().SetTrigger("Fire");
                 GameController.Instance.soundCannonFire.Play();
-                GameObject theCBall2 = Instantiate(cannonBall, randomedCannons[1].transform.position, Quaternion.identity);
+                Instantiate(cannonBall, randomedCannons[1].transform.position, Quaternion.identity);
             }
 
             // One second's pause after firing before the ship heads to the next stop.
