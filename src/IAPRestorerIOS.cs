@@ -33,12 +33,8 @@ public class IAPRestorerIOS : MonoBehaviour
     private void Start()
     {
         // Components are collected once, so children added later or inactive now are never
-        // toggled. The arrays allocated here are replaced by the next call's result.
-        int length = gameObject.GetComponentsInChildren<Image>().Length;
-        myImgComponents = new Component[length];
+        // toggled.
         myImgComponents = gameObject.GetComponentsInChildren<Image>();
-        length = gameObject.GetComponentsInChildren<Text>().Length;
-        myTextComponents = new Component[length];
         myTextComponents = gameObject.GetComponentsInChildren<Text>();
     }
 
@@ -54,7 +50,7 @@ public class IAPRestorerIOS : MonoBehaviour
             // inclusive. During play it is always hidden.
             if (GameController.Instance.GameState == GAMESTATE.WAIT) //Not in game mode is displayed
             {
-                // X £¨13, 21) Y £¨-9.15, 9.15)
+                // X (13, 21) Y (-9.15, 9.15)
                 if (gameObject.GetComponent<RectTransform>().position.x < 13)
                 {
                     if (gameObject.GetComponent<RectTransform>().position.y > 9.15 ||

@@ -89,7 +89,7 @@ namespace Com.ZenveTro.MMMFinger
                 {
                     indvBuyBTN.onClick.AddListener(BuyPremium);
                     // This is a fixed label, not read from the store.
-                    itemPriceText.text = "$0.99"; //temperary setting (for actual build would be much different)
+                    itemPriceText.text = "$0.99"; //temporary setting (for actual build would be much different)
                 }
             }
             itemTitleText = transform.GetChild(2).GetComponentInChildren<Text>();
@@ -114,7 +114,7 @@ namespace Com.ZenveTro.MMMFinger
             // while waiting, with x below 13 and y within [-9.15, 9.15].
             if (GameController.Instance.GameState == GAMESTATE.WAIT) //Not in game mode is displayed
             {
-                // X £¨13, 21) Y £¨-9.15, 9.15)
+                // X (13, 21) Y (-9.15, 9.15)
                 if (gameObject.GetComponent<RectTransform>().position.x < 13)
                 {
                     if (gameObject.GetComponent<RectTransform>().position.y > 9.15 ||
@@ -189,11 +189,7 @@ namespace Com.ZenveTro.MMMFinger
 
         private void ImageAssigning()
         {
-            int length = gameObject.GetComponentsInChildren<Image>().Length;
-            myImgComponents = new Component[length];
             myImgComponents = gameObject.GetComponentsInChildren<Image>();
-            length = gameObject.GetComponentsInChildren<Text>().Length;
-            myTextComponents = new Component[length];
             myTextComponents = gameObject.GetComponentsInChildren<Text>();
         }
 
