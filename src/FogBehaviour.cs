@@ -22,12 +22,12 @@ public class FogBehaviour : MonoBehaviour
         // The fog exits down to y = -50 before resetting.
         endPos = new Vector3(0, -50, 0);
 
-        theFog.gameObject.SetActive(false);
+        theFog.SetActive(false);
     }
 
     public void FogsInit()
     {
-        theFog.gameObject.SetActive(true);
+        theFog.SetActive(true);
         eventInit = true;
     }
 
@@ -77,6 +77,6 @@ public class FogBehaviour : MonoBehaviour
         atPos = false;
 
         transform.position = iniPos;
-        theFog.gameObject.SetActive(false);
+        theFog.SetActive(false);
     }
 }

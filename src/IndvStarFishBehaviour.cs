@@ -42,14 +42,12 @@ public class IndvStarFishBehaviour : MonoBehaviour
         if (col.gameObject.tag == "Player")
         {
             Com.ZenveTro.MMMFinger.GameController.Instance.soundCollect.Play();
-            var dupUI = Com.ZenveTro.MMMFinger.UIManager.Instance;
+            var ui = Com.ZenveTro.MMMFinger.UIManager.Instance;
             // Reloads the saved coin count first, then adds one for this starfish.
-            var dupPP = PlayerPrefs.GetInt(Com.ZenveTro.MMMFinger.Constants.COIN_AMOUNT, 0);
+            ui.coinAmount = PlayerPrefs.GetInt(Com.ZenveTro.MMMFinger.Constants.COIN_AMOUNT, 0);
+            ui.coinAmount++;
 
-            dupUI.coinAmount = dupPP;
-            dupUI.coinAmount++;
-
-            dupUI.setCoinCountText();
+            ui.setCoinCountText();
             collectEffectScript.collectEffect();
             Destroy(this.gameObject);
         }

@@ -80,14 +80,12 @@ public class PushNotification : MonoBehaviour
 
             if (!exists)
             {
-                NotificationObj temp = new NotificationObj(title, message, time);
-                externalNotificationObj.Add(temp);
+                externalNotificationObj.Add(new NotificationObj(title, message, time));
             }
         }
         else
         {
-            NotificationObj temp = new NotificationObj(title, message, time);
-            externalNotificationObj.Add(temp);
+            externalNotificationObj.Add(new NotificationObj(title, message, time));
         }
         
        

@@ -7,7 +7,7 @@ namespace Com.ZenveTro.MMMFinger
 {
     public class PlayerControl : MonoBehaviour
     {
-        #region Variables S
+        #region Variables
         [Header("SurfBoard")]
         public Animator rippleAnim;
         public Animator movableSurfBoardAnim;
@@ -108,13 +108,8 @@ namespace Com.ZenveTro.MMMFinger
                         // The flag is set even when the press lands on UI. Releasing while still
                         // in WAIT clears it, so a UI tap never starts a run.
                         m_fingerOnScreen = true;
-                        bool EventSystemIGN = false;
 
-                        if (raycastResult.Count > 0)
-                        {
-                            EventSystemIGN = true;
-                        }
-                        if (!EventSystemIGN)
+                        if (raycastResult.Count == 0)
                         {
                             GameBegin();
                         }
@@ -235,8 +230,7 @@ namespace Com.ZenveTro.MMMFinger
                 // Every 10th moving frame, starting with the first, a board that shifted at most 1
                 // unit since the previous frame goes to Idle. The tilt checks below can set Right
                 // or Left again in the same frame.
-                bool IsClose = CloseEnoughForMe(controlledSB.transform.position.x, lastPosition.x, 1);
-                if (IsClose == true)
+                if (CloseEnoughForMe(controlledSB.transform.position.x, lastPosition.x, 1))
                 {
                     movableSurfBoardAnim.ResetTrigger("Right");
                     movableSurfBoardAnim.ResetTrigger("Left");
