@@ -36,15 +36,15 @@ public class Collectible : MonoBehaviour
         }
         else
         {
-            int test = Random.Range(1, 6);
+            int roll = Random.Range(1, 6);
 
-            if (test == 1 || test == 2)
+            if (roll == 1 || roll == 2)
             {
                 collectiblePrefab.sprite = starfish;
                 collectiblePrefabAnim.SetTrigger("ToStar");
             }
 
-            else if (test == 3 || test == 4)
+            else if (roll == 3 || roll == 4)
             {
                 collectiblePrefab.sprite = treasure;
                 collectiblePrefabAnim.SetTrigger("ToChest");

@@ -42,7 +42,7 @@ public class InternetDetector : MonoBehaviour
     [SerializeField]
     private string defaultLink = "https://www.google.com/";
 
-    //OVERRIDE INTERNET CHECING LINK ONLY AFTER DEFAULT LINK IS SET
+    //OVERRIDE INTERNET CHECKING LINK ONLY AFTER DEFAULT LINK IS SET
     public string overrideLink = string.Empty;
 
     private Queue<Action> internetCheckQueue = new Queue<Action>();

@@ -5,7 +5,7 @@ namespace Com.ZenveTro.MMMFinger
 {
     public class SurfboardManager : MonoBehaviour
     {
-        #region Vriables
+        #region Variables
 
         [Header("The SurfBoards")]
         public ShopItem[] sbShopItems;
@@ -39,7 +39,7 @@ namespace Com.ZenveTro.MMMFinger
         private void Start()
         {
             GameObject defSB = null;
-            ShopItem tmpSI = null;
+            ShopItem defSI = null;
             bool sbExists = false;
 
             foreach (ShopItem sbShopItem in sbShopItems)
@@ -67,7 +67,7 @@ namespace Com.ZenveTro.MMMFinger
                     if(sbShopItem.itemName.ToString() == "defaultSB")
                     {
                         defSB = sbShopItem.itemInstance;
-                        tmpSI = sbShopItem;
+                        defSI = sbShopItem;
                     }
                 }
                 if (sbShopItem.itemName.ToString() == "draberaSB")
@@ -83,9 +83,9 @@ namespace Com.ZenveTro.MMMFinger
                 PlayerPrefs.SetInt("defaultSB", 2);
                 defSB.SetActive(true);
                 prevSelected = defSB;
-                prevSItemScript = tmpSI;
-                tmpSI.owned = tmpSI.selected = true;
-                tmpSI.PurchaseChecks();
+                prevSItemScript = defSI;
+                defSI.owned = defSI.selected = true;
+                defSI.PurchaseChecks();
             }
 
             // PlayerControl.Instance is set in its Awake. The player steers whichever instance is
